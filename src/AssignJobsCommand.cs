@@ -47,7 +47,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
 		public override void OnClick()
 		{
 			// Set default values for assigned to user or group in the comboboxes.
-			jtxAssignmentType jtxAssignedType = jtxAssignmentType.jtxAssignedToUser;
+			jtxAssignmentType jtxAssignedType = jtxAssignmentType.jtxAssignmentTypeUser;
 			string strAssignedTo = null;
 
 			// With one job selected, the dialog starts from that job's assignment. With several,

@@ -4,7 +4,6 @@ using ESRI.ArcGIS;
 using ESRI.ArcGIS.JTX;
 using ESRI.ArcGIS.JTXUI;
 using ESRI.ArcGIS.JTX.Utilities;
-using ESRI.ArcGIS.JTXUI.Properties;
 using ESRI.ArcGIS.JTXUI.Forms;
 
 namespace ESRI.ArcGIS.JTXUI.Commands

@@ -4,7 +4,6 @@ using ESRI.ArcGIS;
 using ESRI.ArcGIS.JTX;
 using ESRI.ArcGIS.JTX.Utilities;
 using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Properties;
 using ESRI.ArcGIS.Geodatabase;
 
 namespace ESRI.ArcGIS.JTXUI.Commands
@@ -32,7 +31,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
 			// The warning is shown first and cannot be cancelled; the export dialog always opens
 			// after it.
 			MessageBox.Show(Properties.Resources.WarningExportTransactions, Properties.Resources.CaptionExportTransactions, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-			ESRI.ArcGIS.JTXUI.Commands.promptExportTransactions form = new promptExportTransactions(m_pApplication.CurrentDatabase);
+			ESRI.ArcGIS.JTXUI.promptExportTransactions form = new promptExportTransactions(m_pApplication.CurrentDatabase);
 			form.ShowDialog();
 		}
 

@@ -3,7 +3,6 @@ using ESRI.ArcGIS;
 using ESRI.ArcGIS.JTX;
 using ESRI.ArcGIS.JTX.Utilities;
 using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Properties;
 
 namespace ESRI.ArcGIS.JTXUI.Commands
 {

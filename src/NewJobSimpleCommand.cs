@@ -1,8 +1,6 @@
 using ESRI.ArcGIS.JTXUI.Commands.Properties;
-using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.JTX;
 using ESRI.ArcGIS.JTXUI.Commands.Forms;
-using ESRI.ArcGIS.Framework;
 
 using ESRI.ArcGIS.JTX.Utilities;
 using System.Windows.Forms;

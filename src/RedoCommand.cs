@@ -1,7 +1,5 @@
 using ESRI.ArcGIS.JTXUI.Commands.Properties;
-using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.Framework;
 
 namespace ESRI.ArcGIS.JTXUI.Commands
 {

@@ -86,7 +86,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
 					{
 						IJTXJob jtxJob = jtxJobs[0];
 						
-						if (jtxJob.Stage == jtxJobStage.jtxStageClosed)
+						if (jtxJob.Stage == jtxJobStage.jtxJobStageClosed)
 							return true;
 					}
 				}

@@ -1,7 +1,6 @@
 using System;
 
 using ESRI.ArcGIS.JTXUI.Commands.Properties;
-using ESRI.ArcGIS.Carto;
 
 namespace ESRI.ArcGIS.JTXUI.Commands
 {

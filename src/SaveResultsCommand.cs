@@ -17,7 +17,10 @@ namespace ESRI.ArcGIS.JTXUI.Commands
       // RestoreDirectory puts the process's current directory back once the dialog closes.
       SaveFileDialog dia = new SaveFileDialog();
       dia.RestoreDirectory = true;
-      dia.ShowDialog();
+      if (dia.ShowDialog() == DialogResult.OK)
+      {
+        System.IO.File.WriteAllText(dia.FileName, ((IJTXJobViewPanel)m_pApplication.CurrentView.ViewPanel).JobResults.XML);
+      }
     }
   }
 }

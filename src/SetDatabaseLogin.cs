@@ -7,7 +7,6 @@ using ESRI.ArcGIS.JTXUI.Forms;
 using ESRI.ArcGIS.JTXUI.Commands.Properties;
 
 using ESRI.ArcGIS.JTX.Utilities;
-using ESRI.ArcGIS.Carto;
 
 namespace ESRI.ArcGIS.JTXUI.Commands
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using ESRI.ArcGIS.JTXUI.Commands;
 using ESRI.ArcGIS.JTXUI;
+using ESRI.ArcGIS.JTX;
 using System.Windows.Forms;
 using ESRI.ArcGIS.JTXUI.Commands.Properties;
 
