@@ -83,6 +83,29 @@ namespace Commands.Tests
             return f => Button(f, text).PerformClick();
         }
 
+        /// <summary>The message of a message box, else the form's title.</summary>
+        protected static string Message(Form f)
+        {
+            System.Reflection.FieldInfo text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            return text == null ? f.Text : (string)text.GetValue(f);
+        }
+
+        /// <summary>Keeps the message of a message box and presses its button.</summary>
+        protected static Action<Form> Note(List<string> messages, string button = "OK")
+        {
+            return f => { messages.Add(Message(f)); Press(button)(f); };
+        }
+
+        protected void ReadOnly(bool on)
+        {
+            File.SetAttributes(Path.Combine(Folder, "Sample.db"), on ? FileAttributes.ReadOnly : FileAttributes.Normal);
+        }
+
+        protected static Action<JTXDatabase> Without(string privilege)
+        {
+            return db => db.Execute("DELETE FROM JTX_PRIVILEGES WHERE PRIVILEGE = @p0", privilege);
+        }
+
         protected static Button Button(Control parent, string text)
         {
             return All(parent).OfType<Button>().First(b => b.Text.Replace("&", "") == text);
@@ -107,6 +130,7 @@ namespace Commands.Tests
             foreach (Timer t in m_timers) t.Dispose();
             if (Host != null && !Host.IsDisposed) Host.Dispose();
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose();
+            if (Directory.Exists(Folder)) ReadOnly(false);
             try { Directory.Delete(Folder, true); } catch (IOException) { }
         }
     }
