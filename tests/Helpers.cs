@@ -71,7 +71,9 @@ namespace Commands.Tests
                 Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.Modal && x != last);
                 if (f == null) return;
                 last = f;
-                steps[handled[0]++](f);
+                Action<Form> step = steps[handled[0]++];
+                // Run after the tick, so that a step may open a further modal form.
+                f.BeginInvoke(new MethodInvoker(() => step(f)));
             };
             m_timers.Add(timer);
             timer.Start();
@@ -94,6 +96,16 @@ namespace Commands.Tests
         protected static Action<Form> Note(List<string> messages, string button = "OK")
         {
             return f => { messages.Add(Message(f)); Press(button)(f); };
+        }
+
+        /// <summary>Types a path into a file dialog and presses its button.</summary>
+        protected static Action<Form> FilePath(string path, string button = "Save")
+        {
+            return f =>
+            {
+                All(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                Press(button)(f);
+            };
         }
 
         protected void ReadOnly(bool on)

@@ -245,12 +245,13 @@ namespace JobHost
     {
         private readonly MainForm m_app;
         private readonly ListBox m_queries = new ListBox { Dock = DockStyle.Fill, Name = "Queries" };
+        private bool m_adding;
 
         public ContentsPanel(MainForm app)
         {
             m_app = app;
             Controls.Add(m_queries);
-            m_queries.SelectedIndexChanged += delegate { if (m_queries.SelectedItem != null) Run((TempJobQuery)m_queries.SelectedItem); };
+            m_queries.SelectedIndexChanged += delegate { if (m_queries.SelectedItem != null && !m_adding) Run((TempJobQuery)m_queries.SelectedItem); };
         }
 
         public ListBox Queries { get { return m_queries; } }
@@ -265,9 +266,12 @@ namespace JobHost
             m_queries.SelectedIndex = 0;
         }
 
+        /// <summary>Lists a query whose results the view shows already, as the current one.</summary>
         public void AddSearchQuery(TempJobQuery query, string folder)
         {
-            m_queries.Items.Add(query);
+            m_adding = true;
+            m_queries.SelectedIndex = m_queries.Items.Add(query);
+            m_adding = false;
         }
 
         private void Run(TempJobQuery query)
