@@ -117,7 +117,7 @@ namespace JobHost
 
         private ToolStripTextBox NewTextBox(IJTXToolbarTextBox item)
         {
-            ToolStripTextBox box = new ToolStripTextBox { MaxLength = item.MaxLength, Width = 150 };
+            ToolStripTextBox box = new ToolStripTextBox { MaxLength = item.MaxLength, AutoSize = false, Size = new System.Drawing.Size(150, 22), BorderStyle = BorderStyle.Fixed3D };
             box.TextChanged += delegate { item.UserText = box.Text; };
             box.KeyDown += (s, e) => Run(() => item.KeyPressed(e.KeyCode));
             return box;
