@@ -12,7 +12,6 @@ namespace ESRI.ArcGIS.esriSystem
     public interface IPropertySet
     {
         void SetProperty(string name, object value);
-        object GetProperty(string name);
         int Count { get; }
     }
 
@@ -21,7 +20,6 @@ namespace ESRI.ArcGIS.esriSystem
         private readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
 
         public void SetProperty(string name, object value) { m_values[name] = value; }
-        public object GetProperty(string name) { object v; return m_values.TryGetValue(name, out v) ? v : null; }
         public int Count { get { return m_values.Count; } }
         public override string ToString()
         {

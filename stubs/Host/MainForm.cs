@@ -67,7 +67,7 @@ namespace JobHost
         public IJTXDatabase CurrentDatabase { get { return m_db; } }
         public IJTXView CurrentView { get { return this; } }
         public string StatusMessage { get { return m_status.Text; } set { m_status.Text = value; } }
-        public object Owner { get { return this; } }
+        public new object Owner { get { return this; } }
         public void Shutdown() { Close(); }
 
         /// <summary>Shows the database's jobs and its queries.</summary>

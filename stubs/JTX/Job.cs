@@ -20,7 +20,7 @@ namespace ESRI.ArcGIS.JTX
 
     public class JTXJob : IJTXJob4, IJTXJobHolds
     {
-        private const string Columns = "JOB_ID, JOB_NAME, JOB_TYPE_ID, ASSIGNED_TO, ASSIGNED_TYPE, STAGE, START_DATE, DUE_DATE, DESCRIPTION, PARENT_JOB, STATUS";
+        private const string Columns = "JOB_ID, JOB_NAME, JOB_TYPE_ID, ASSIGNED_TO, ASSIGNED_TYPE, STAGE, DESCRIPTION, PARENT_JOB, STATUS";
         private readonly JTXDatabase m_db;
 
         private JTXJob(JTXDatabase db, DataRow r)
@@ -32,11 +32,9 @@ namespace ESRI.ArcGIS.JTX
             AssignedTo = Convert.ToString(r[3]);
             AssignedType = (jtxAssignmentType)Convert.ToInt32(r[4]);
             Stage = (jtxJobStage)Convert.ToInt32(r[5]);
-            StartDate = Convert.ToString(r[6]);
-            DueDate = Convert.ToString(r[7]);
-            Description = Convert.ToString(r[8]);
-            ParentJob = r[9] is DBNull ? 0 : Convert.ToInt32(r[9]);
-            Status = Convert.ToString(r[10]);
+            Description = Convert.ToString(r[6]);
+            ParentJob = r[7] is DBNull ? 0 : Convert.ToInt32(r[7]);
+            Status = Convert.ToString(r[8]);
         }
 
         internal static JTXJob Load(JTXDatabase db, int id)
@@ -53,8 +51,6 @@ namespace ESRI.ArcGIS.JTX
         public string AssignedTo { get; set; }
         public jtxAssignmentType AssignedType { get; set; }
         public jtxJobStage Stage { get; private set; }
-        public string StartDate { get; private set; }
-        public string DueDate { get; private set; }
         public string Description { get; set; }
         public int ParentJob { get; private set; }
         public string Status { get; set; }
