@@ -276,8 +276,7 @@ namespace JobHost
 
         private void Run(TempJobQuery query)
         {
-            JTXQueryResults results = new JTXQueryResults(m_app) { XML = query.Query.EvaluateXML() };
-            ((IJTXJobViewPanel)m_app.CurrentView.ViewPanel).SetJobResults(results);
+            JTXQueryResults results = JobQueries.Show(m_app, query.Query);
             m_app.StatusMessage = query.Name + ": " + results.JobIDs.Count + " jobs";
         }
     }

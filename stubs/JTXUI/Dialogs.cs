@@ -85,7 +85,7 @@ namespace ESRI.ArcGIS.JTXUI
         /// <summary>Shows the new job in the job view.</summary>
         public void UpdateApplicationQuery()
         {
-            JobQueries.ShowJobs(m_app, new[] { m_job.ID });
+            JobQueries.Show(m_app, JobQueries.Create(m_app.CurrentDatabase, "JOB_ID = @v0", m_job.ID));
         }
     }
 
@@ -138,11 +138,12 @@ namespace ESRI.ArcGIS.JTXUI
             return q;
         }
 
-        public static void ShowJobs(IJTXApplication app, int[] ids)
+        /// <summary>Runs a query into the job view and hands back its results.</summary>
+        public static JTXQueryResults Show(IJTXApplication app, IJTXQuery query)
         {
-            IJTXQuery q = Create(app.CurrentDatabase, "JOB_ID IN (" + string.Join(",", ids.Select((id, i) => "@v" + i)) + ")", ids.Cast<object>().ToArray());
-            JTXQueryResults results = new JTXQueryResults(app) { XML = q.EvaluateXML() };
+            JTXQueryResults results = new JTXQueryResults(app) { XML = query.EvaluateXML() };
             ((IJTXJobViewPanel)app.CurrentView.ViewPanel).SetJobResults(results);
+            return results;
         }
     }
 }
