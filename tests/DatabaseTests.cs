@@ -139,6 +139,8 @@ namespace Commands.Tests
                 Press("OK")(f);
             });
             Click("SubscribeCommand");
+            Assert.True(Host.Enabled);
+            Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.Modal);
             Assert.Equal(new[] { "Parcel editsFalse", "Road editsTrue" }, rules);
             Assert.Equal(new[] { "JobAssigned" }, Db.Select("SELECT TYPE FROM JTX_NOTIFICATION_SUBSCRIBERS WHERE EMAIL = 'me@example.org'").Rows.Cast<System.Data.DataRow>().Select(r => r[0]));
             Assert.Equal(new[] { "Parcel edits" }, Db.Select("SELECT RULE_NAME FROM JTX_RULE_SUBSCRIBERS WHERE EMAIL = 'me@example.org'").Rows.Cast<System.Data.DataRow>().Select(r => r[0]));

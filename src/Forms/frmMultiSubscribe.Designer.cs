@@ -370,7 +370,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands.Forms
         MessageBox.Show(Properties.Resources.ErrorUpdatingSubscribers,
           Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
       }
-      this.Hide();
+      this.DialogResult = DialogResult.OK;
     }
 
     private void cmdCancel_Click(object sender, System.EventArgs e)
