@@ -19,4 +19,5 @@ INSERT INTO JTX_RULE_SUBSCRIBERS VALUES ('Parcel edits', 'maria@example.org');
 INSERT INTO JTX_TRANSACTIONS VALUES (1, 1, 'maria', '2026-11-05', 'INSERT', 'PARCELS'), (2, 1, 'maria', '2026-11-06', 'UPDATE', 'PARCELS'), (3, 4, @user, '2026-11-11', 'UPDATE', 'ROADS');
 INSERT INTO JTX_DATA_WORKSPACES VALUES ('DW1', 'Parcels', 1), ('DW2', 'Roads', 0);
 INSERT INTO JTX_WORKSPACE_LOGINS VALUES ('DW1', 'maria', 'maria_db', 'maria_pw');
+INSERT INTO JTX_SETTINGS VALUES ('AutoStatusAssign', '1');
 INSERT INTO JTX_JOBS_AOI VALUES (1, 'POLYGON((0 0, 1 0, 1 1, 0 0))');

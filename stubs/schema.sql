@@ -22,6 +22,7 @@ CREATE TABLE JTX_DATA_WORKSPACES (DATABASE_ID TEXT PRIMARY KEY, NAME TEXT, INDIV
 CREATE TABLE JTX_WORKSPACE_LOGINS (DATABASE_ID TEXT, JTX_USER TEXT, DB_USER TEXT, DB_PASSWORD TEXT);
 CREATE TABLE JTX_VERSIONED (DATASET TEXT);
 CREATE TABLE JTX_JOBS_AOI (JOB_ID INTEGER, SHAPE TEXT);
+CREATE TABLE JTX_SETTINGS (NAME TEXT PRIMARY KEY, VALUE TEXT);
 INSERT INTO JTX_USERS VALUES (@user, @user, '');
 INSERT INTO JTX_PRIVILEGES SELECT @user, column1 FROM (VALUES ('AssignAnyJob'), ('UpdatePropertiesForHeldJobs'), ('CloseJob'), ('CreateJob'), ('ExportJobs'), ('ExportTransactions'), ('RecreateWorkflow'), ('ReopenClosedJobs'), ('SetDatabaseLogin'), ('SubscribeNotifications'), ('UpdateUserProfile'));
 INSERT INTO JTX_ACTIVITY_TYPES VALUES ('AssignJob', 'Job assigned'), ('CloseJob', 'Job closed'), ('Comment', 'Comment'), ('CompleteStep', 'Step completed'), ('ExecuteStep', 'Step executed');

@@ -17,6 +17,7 @@ namespace Commands.Tests
             Assert.Equal(1, answered[0]);
             Assert.Equal("Close job Fix road names?", messages[0]);
             Assert.Equal(4L, Count("SELECT STAGE FROM JTX_JOBS WHERE JOB_ID = 4"));
+            Assert.Equal("Closed", Scalar("SELECT STATUS FROM JTX_JOBS WHERE JOB_ID = 4"));
             Assert.Equal(1L, Count("SELECT COUNT(*) FROM JTX_HISTORY WHERE JOB_ID = 4 AND ACTIVITY = 'CloseJob'"));
             Assert.Equal("Job 4 Fix road names closed", Scalar("SELECT SUBJECT FROM JTX_OUTBOX WHERE TYPE = 'JobClosed'"));
             Assert.Equal("Job closed", Host.StatusMessage);

@@ -32,6 +32,17 @@ namespace Commands.Tests
             Assert.False(DatabaseButton("Sample").Checked);
         }
 
+        [Fact]
+        public void ChangingTheDatabaseReadsItsPrivileges()
+        {
+            Start();
+            Second.Execute("DELETE FROM JTX_PRIVILEGES WHERE PRIVILEGE = 'SubscribeNotifications'");
+            DatabaseButton("Second").PerformClick();
+            Assert.False(Enabled("SubscribeCommand"));
+            DatabaseButton("Sample").PerformClick();
+            Assert.True(Enabled("SubscribeCommand"));
+        }
+
         private List<string> RefusedChange()
         {
             List<string> messages = new List<string>();

@@ -119,7 +119,7 @@ namespace Commands.Tests
             Answer(f => { Field<NumericUpDown>(f, "Count").Value = 2; Press("OK")(f); });
             Click("CloneJobCommand");
             Assert.Equal(new List<int> { 7, 8 }, ShownJobs());
-            Assert.Equal(2L, Count("SELECT COUNT(*) FROM JTX_JOBS WHERE JOB_NAME = 'Fix road names' AND JOB_ID > 6 AND DESCRIPTION = 'Road names after the renaming'"));
+            Assert.Equal(2L, Count("SELECT COUNT(*) FROM JTX_JOBS WHERE JOB_NAME = 'Fix road names' AND JOB_ID > 6 AND DESCRIPTION = 'Road names after the renaming' AND DUE_DATE = '2027-01-15'"));
             Assert.Equal("2 jobs created", Host.StatusMessage);
             Select(7);
             Answer(Press("OK"));

@@ -70,13 +70,16 @@ namespace JobHost
         public new object Owner { get { return this; } }
         public void Shutdown() { Close(); }
 
-        /// <summary>Shows the database's jobs and its queries.</summary>
+        /// <summary>Shows the database's jobs and its queries, and attaches the toolbar's items again
+        /// so that they read the privileges of this database.</summary>
         public void SetCurrentDatabase(IJTXDatabase database)
         {
             m_db = database;
             Text = "Job Host - " + database.Alias;
             m_viewPanel.Clear();
             m_contents.Reset();
+            foreach (ToolStripItem tool in m_toolbar.Items)
+                if (m_items.ContainsKey(tool)) m_items[tool].Attach(this);
         }
         #endregion
 

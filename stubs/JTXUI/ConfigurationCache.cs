@@ -28,6 +28,7 @@ namespace ESRI.ArcGIS.JTXUI
             s_user = config.GetUser(GetCurrentSystemUser());
             s_privileges = config.GetPrivileges(GetCurrentSystemUser());
             s_db = (JTXDatabase)database;
+            AutoStatusAssign = Convert.ToString(s_db.Scalar("SELECT VALUE FROM JTX_SETTINGS WHERE NAME = @p0", "AutoStatusAssign")) == "1";
         }
 
         public static void InvalidateCache()

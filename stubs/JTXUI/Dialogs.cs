@@ -242,6 +242,7 @@ namespace ESRI.ArcGIS.JTXUI.Forms
                 job.AssignedTo = m_template.AssignedTo;
                 job.AssignedType = m_template.AssignedType;
                 job.Store();
+                ((JTXDatabase)m_db).Execute("UPDATE JTX_JOBS SET DUE_DATE = (SELECT DUE_DATE FROM JTX_JOBS WHERE JOB_ID = @p0) WHERE JOB_ID = @p1", m_template.ID, job.ID);
                 jobs.Add(job);
             }
             JobSet = new JTXSet<IJTXJob>(jobs);
