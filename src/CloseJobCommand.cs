@@ -71,8 +71,9 @@ namespace ESRI.ArcGIS.JTXUI.Commands
                 }
                 else
                 {
-                    // A job that cannot close gets this warning, and the loop below then skips it.
+                    // A job that cannot close gets this warning, and nothing is closed.
                     MessageBox.Show(Resources.UnableCloseJob, Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return;
                 }
             }
             else if (jobs.Count > 1)

@@ -33,6 +33,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
 			MessageBox.Show(Properties.Resources.WarningExportTransactions, Properties.Resources.CaptionExportTransactions, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			ESRI.ArcGIS.JTXUI.promptExportTransactions form = new promptExportTransactions(m_pApplication.CurrentDatabase);
 			form.ShowDialog();
+			form.Dispose();
 		}
 
 

@@ -75,6 +75,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
 					}
 				}
 			}
+			ipFindJobForm.Dispose();
 		}
 
 		public override bool Enabled

@@ -23,6 +23,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
             // Shown modally without an owner window, unlike the create-jobs dialog.
             frmAbout f = new frmAbout();
             f.ShowDialog();
+            f.Dispose();
         }
         #endregion //Overrides
     }

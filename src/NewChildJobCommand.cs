@@ -58,6 +58,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
             {
                 f.UpdateApplicationQuery();
             }
+            f.Dispose();
         }
 
         /// <summary>

@@ -38,6 +38,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
       {
         newJobForm.UpdateApplicationQuery();
       }
+      newJobForm.Dispose();
     }
 
     public override bool Enabled

@@ -25,8 +25,8 @@ namespace ESRI.ArcGIS.JTXUI.Commands
     {
       get
       {
-        // CurrentView and ViewPanel are dereferenced without null checks.
-        return base.m_pApplication.CurrentView.ViewPanel.CanRedo;
+        // Disabled while no view is open.
+        return base.m_pApplication.CurrentView != null && base.m_pApplication.CurrentView.ViewPanel.CanRedo;
       }
     }
   }

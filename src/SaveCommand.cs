@@ -36,7 +36,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
     {
       get
       {
-        return base.m_pApplication.CurrentView.ViewPanel.CanSave;
+        return base.m_pApplication.CurrentView != null && base.m_pApplication.CurrentView.ViewPanel.CanSave;
       }
     }
   }

@@ -55,6 +55,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
 					frmUser frm = new frmUser(ipJTXDatabase);
 					frm.User = ConfigurationCache.GetCurrentJTXUser();
 					frm.ViewEditUser(ConfigurationCache.HasPrivilege(Constants.PRIV_CAN_UPDATE_USER_PROFILE), false);
+					frm.Dispose();
 				}
 
 				// Read again after the profile form so that an address set there is used. If it is
@@ -70,6 +71,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
 			//show form
 			frmMultiSubscribe frm2 = new frmMultiSubscribe(ipJTXDatabase, strEmail);
 			frm2.ShowDialog();
+			frm2.Dispose();
 		}
 	}
 }

@@ -28,8 +28,8 @@ namespace ESRI.ArcGIS.JTXUI.Commands
         {
             List<IJTXSubViewControlPane> pPanes = new List<IJTXSubViewControlPane>();
 
-            // With no application or view this returns early, leaving m_bEnabled and the old
-            // buttons as they were.
+            // With no application or view this returns early, with the group disabled.
+            m_bEnabled = false;
             if (m_pApplication == null || m_pApplication.CurrentView == null)
                 return;
 

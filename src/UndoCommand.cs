@@ -29,7 +29,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
         {
             get
             {
-                return m_pApplication.CurrentView.ViewPanel.CanUndo;
+                return m_pApplication.CurrentView != null && m_pApplication.CurrentView.ViewPanel.CanUndo;
             }
         }
     }

@@ -34,6 +34,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
                 ConfigurationCache.InvalidateCache();
                 ConfigurationCache.InitializeCache(pDatabase);
             }
+            f.Dispose();
         }
     }
 }

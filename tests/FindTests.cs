@@ -185,5 +185,20 @@ namespace Commands.Tests
             Assert.Equal("3", XElement.Load(Path.Combine(Folder, "JTX3.xml")).Element("TRANSACTION_ID").Value);
             Assert.True(File.Exists(Path.Combine(Folder, "JTX1.xml")));
         }
+
+        [Fact]
+        public void ExportTransactionsReportsAFailedWriteAndStaysOpen()
+        {
+            Start();
+            List<string> messages = new List<string>();
+            int[] handled = Answer(Press("OK"), f =>
+            {
+                Field<TextBox>(f, "textBox_filePath").Text = Path.Combine(Folder, "missing", "transactions.xml");
+                Press("OK")(f);
+            }, Note(messages), Press("Cancel"));
+            Click("ExportTransactions");
+            Assert.Equal(4, handled[0]);
+            Assert.Single(messages);
+        }
     }
 }

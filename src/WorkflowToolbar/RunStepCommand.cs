@@ -95,7 +95,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands.WorkflowToolbar
                         }
                     }
                 }
-                else if (m_pApplication.CurrentView is IJTXJobView)
+                if (m_subPanelWorkflow != null && m_pApplication.CurrentView is IJTXJobView)
                 {
                     if (((IJTXJobViewPanel)m_pApplication.CurrentView.ViewPanel) != null)
                     {

@@ -150,8 +150,10 @@ namespace ESRI.ArcGIS.JTXUI
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, Commands.Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
             }
             finally
             {
