@@ -25,7 +25,6 @@ namespace ESRI.ArcGIS.JTXUI.Commands
 			m_strName = "ESRI.ArcGIS.JTXUI.Commands.ChangeDatabaseCommand";
 			m_strCaption = m_strAlias;
 			m_strToolTip = string.Format(Resources.ChangeDatabaseTo, m_strAlias);
-			m_strAlias = strAlias;
 		}
 
 
@@ -47,7 +46,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
 			}
 
 			IJTXDatabaseManager ipDBMgr = new JTXDatabaseManagerClass();
-			IJTXDatabase ipNewDatabase = ipDBMgr.GetActiveDatabase(true); ;
+			IJTXDatabase ipNewDatabase = ipDBMgr.GetActiveDatabase(true);
 
 			// Prevent versioning of JTX system tables.
 			IFeatureWorkspace wsp = ipNewDatabase.JTXWorkspace as IFeatureWorkspace;

@@ -78,7 +78,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
 							ipQuery.FieldDescriptions = Properties.Resources.FieldDescriptions;
 							// The table name is qualified by the database so the query works where
 							// jobs live under an owner or schema.
-							ipQuery.Tables = m_pApplication.CurrentDatabase.QualifyDatasetName("JTX_JOBS");
+							ipQuery.Tables = m_pApplication.CurrentDatabase.QualifyDatasetName(Constants.JTX_JOBS_TABLE);
 
 							ipQueryResults = new JTXQueryResults(m_pApplication);
 							try

@@ -30,7 +30,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
     {
       base.Attach(initData);
       // See if the user has a privilege to set the database login
-      m_canManageLogin = ConfigurationCache.GetPrivileges().Contains((string)Constants.PRIV_CAN_SET_DB_LOGIN);
+      m_canManageLogin = ConfigurationCache.GetPrivileges().Contains(Constants.PRIV_CAN_SET_DB_LOGIN);
     }
 
     public override bool Enabled

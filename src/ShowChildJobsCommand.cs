@@ -60,7 +60,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
 				if (i > 0)
 					strWhere += ", ";
 
-				strWhere += arrChildJobIDs.GetValue(i).ToString();
+				strWhere += arrChildJobIDs[i].ToString();
 			}
 			strWhere += ")";
 
@@ -104,7 +104,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
 				// The application must have a displayed job view active
 				if (m_pApplication.CurrentView is IJTXJobView)
 				{
-					List<IJTXJob> ipSelectedJobs = ((IJTXJobViewPanel)(((IJTXJobView)m_pApplication.CurrentView).ViewPanel)).SelectedJobs;
+					List<IJTXJob> ipSelectedJobs = ((IJTXJobViewPanel)m_pApplication.CurrentView.ViewPanel).SelectedJobs;
 					// and only one job must be selected
 					if (ipSelectedJobs != null && ipSelectedJobs.Count == 1)
 						return true;

@@ -14,7 +14,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
         {
             m_strName = "ESRI.ArcGIS.JTXUI.Commands.UndoCommand";
             m_strCaption = Resources.CaptionUndo;
-            m_strToolTip = Resources.TipUndo; ;
+            m_strToolTip = Resources.TipUndo;
             m_bEnabled = false;
 
             SetIcon(Resources.undo);

@@ -93,7 +93,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands.WorkflowToolbar
                 }
                 if (m_subPanelWorkflow != null && m_pApplication.CurrentView is IJTXJobView)
                 {
-                    if (((IJTXJobViewPanel)m_pApplication.CurrentView.ViewPanel) != null)
+                    if (m_pApplication.CurrentView.ViewPanel != null)
                     {
                         List<IJTXJob> jobs = ((IJTXJobViewPanel)m_pApplication.CurrentView.ViewPanel).SelectedJobs;
 
