@@ -38,11 +38,11 @@ namespace ESRI.ArcGIS.JTXUI.Commands
 
         public override void OnClick()
         {
-            SaveFileDialog saveFileDialog1 = new SaveFileDialog();
-            saveFileDialog1.RestoreDirectory = true;
-            saveFileDialog1.Filter = Resources.ExportFilter;
+            SaveFileDialog saveFileDialog = new SaveFileDialog();
+            saveFileDialog.RestoreDirectory = true;
+            saveFileDialog.Filter = Resources.ExportFilter;
 
-            if (saveFileDialog1.ShowDialog() == DialogResult.OK)
+            if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
                 // Only the IDs are taken from the selection, so the job manager can fetch them
                 // again as one job set.
@@ -76,7 +76,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
                     string xml = xmlstreamwriter.XML;
 
                     // Passing false overwrites an existing file instead of appending to it.
-                    using (TextWriter writer = new StreamWriter(saveFileDialog1.FileName, false, Encoding.UTF8))
+                    using (TextWriter writer = new StreamWriter(saveFileDialog.FileName, false, Encoding.UTF8))
                     {
                         writer.Write(xml);
                         writer.Close();

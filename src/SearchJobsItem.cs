@@ -25,7 +25,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
       {      
         // Empty or null text returns before any query object is built, so Enter on a blank box
         // does nothing.
-        if (String.IsNullOrEmpty(m_pValue))
+        if (String.IsNullOrEmpty(m_strUserText))
           return;
 
         IJTXQueryResults qryResult= new JTXQueryResults(m_pApplication);
@@ -35,7 +35,7 @@ namespace ESRI.ArcGIS.JTXUI.Commands
         try
         {
           ESRI.ArcGIS.JTX.IJTXJobManager2 iJTXJobManager2 = db.JobManager as ESRI.ArcGIS.JTX.IJTXJobManager2 ;
-          qryResult.XML = iJTXJobManager2.SearchJobs(m_pValue,out tempQuery);
+          qryResult.XML = iJTXJobManager2.SearchJobs(m_strUserText,out tempQuery);
         }
         catch(Exception )
         {
@@ -68,17 +68,17 @@ namespace ESRI.ArcGIS.JTXUI.Commands
     {
       get
       {
-        return m_pValue;
+        return m_strUserText;
       }
       set
       {
-        m_pValue=value;
+        m_strUserText=value;
       }
     }
     #endregion
 
     protected IJTXApplication m_pApplication;
-    private string m_pValue;
+    private string m_strUserText;
     #region IJTXToolbarItem Members
 
 
