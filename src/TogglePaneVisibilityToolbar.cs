@@ -29,9 +29,11 @@ namespace ESRI.ArcGIS.JTXUI.Commands
             List<IJTXSubViewControlPane> pPanes = new List<IJTXSubViewControlPane>();
 
             // With no application or view this returns early, with the group disabled.
-            m_bEnabled = false;
             if (m_pApplication == null || m_pApplication.CurrentView == null)
+            {
+                m_bEnabled = false;
                 return;
+            }
 
             IJTXViewPanel pViewPanel = m_pApplication.CurrentView.ViewPanel;
 
